@@ -51,6 +51,7 @@ namespace DevicePeerApplication
             this.hostNameBox.Location = new System.Drawing.Point(90, 12);
             this.hostNameBox.Name = "hostNameBox";
             this.hostNameBox.Size = new System.Drawing.Size(180, 20);
+            this.hostNameBox.TabIndex = 0;
             // 
             // okButton
             // 
@@ -58,6 +59,7 @@ namespace DevicePeerApplication
             this.okButton.Location = new System.Drawing.Point(114, 45);
             this.okButton.Name = "okButton";
             this.okButton.Size = new System.Drawing.Size(75, 23);
+            this.okButton.TabIndex = 1;
             this.okButton.Text = "OK";
             this.okButton.UseVisualStyleBackColor = true;
             // 
@@ -67,6 +69,7 @@ namespace DevicePeerApplication
             this.cancelButton.Location = new System.Drawing.Point(195, 45);
             this.cancelButton.Name = "cancelButton";
             this.cancelButton.Size = new System.Drawing.Size(75, 23);
+            this.cancelButton.TabIndex = 2;
             this.cancelButton.Text = "Cancel";
             this.cancelButton.UseVisualStyleBackColor = true;
             // 
