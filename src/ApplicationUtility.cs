@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
@@ -58,7 +59,7 @@ namespace DevicePeerApplication
                     ScrollBars = ScrollBars.Vertical,
                     Location = new Point(12, 65),
                     Size = new Size(336, 90),
-                    Text = string.Join(System.Environment.NewLine, folders)
+                    Text = string.Join(Environment.NewLine, folders)
                 };
                 Button okButton = new Button { Text = "OK", DialogResult = DialogResult.OK, Location = new Point(192, 165) };
                 Button cancelButton = new Button { Text = "Cancel", DialogResult = DialogResult.Cancel, Location = new Point(273, 165) };

@@ -106,22 +106,12 @@ namespace DevicePeerApplication.Tests
             });
         }
 
-        private static void AddHost(Form form, string name)
-        {
-            WhenShown<HostNameForm>(dialog => true, dialog =>
-            {
-                Find<TextBox>(dialog, "hostNameBox").Text = name;
-                dialog.AcceptButton.PerformClick();
-            });
-            Find<Button>(form, "addHostButton").PerformClick();
-        }
-
         private static T Find<T>(Control parent, string name) where T : Control
         {
             return (T)parent.Controls.Find(name, true).Single();
         }
 
-        private void WriteConfig(string name)
+        private static void WriteConfig(string name)
         {
             new Device { ConfigPath = SearchPath.UserAppDataPath }.SaveDeviceConfig(new DeviceConfig { DeviceName = name });
         }
@@ -199,7 +189,12 @@ namespace DevicePeerApplication.Tests
                 ComboBox hosts = Find<ComboBox>(form, "hostsCombo");
                 seen.Add(hosts.Text);
                 Find<TextBox>(form, "portBox").Text = "8123";
-                AddHost(form, "localhost");
+                WhenShown<HostNameForm>(dialog => true, dialog =>
+                {
+                    Find<TextBox>(dialog, "hostNameBox").Text = "localhost";
+                    dialog.AcceptButton.PerformClick();
+                });
+                Find<Button>(form, "addHostButton").PerformClick();
                 seen.Add(hosts.Text);
                 seen.Add(Find<Button>(form, "connectButton").Enabled);
             });
