@@ -172,6 +172,11 @@ namespace DevicePeerApplication
                 this._peerHost.AddServiceEndpoint(typeof(IDevicePeer), tcpBinding, "net.tcp://" + Dns.GetHostName() + ":" + _port + "/MyTCPConnection");
                 this._peerHost.Open();
 
+                if (_peerChannel != null)
+                {
+                    ((IClientChannel)_peerChannel).Abort();
+                }
+
                 var channelNew = new ChannelFactory<IDevicePeer>(tcpBinding, "net.tcp://" + statuses[0].PeerName + ":" + _port + "/MyTCPConnection");
                 _peerChannel = channelNew.CreateChannel();
                 ((IClientChannel)_peerChannel).Open();
@@ -294,7 +299,10 @@ namespace DevicePeerApplication
             RegistryKey Key = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\Trimble\General Survey");
             string value = string.Empty;
             if (Key != null)
+            {
                 value = (string)Key.GetValue("Application Folder", null);
+                Key.Close();
+            }
             return value;
         }
 
@@ -315,7 +323,7 @@ namespace DevicePeerApplication
                     RecurseFiles(pair.Value, Path.Combine(pair.Value, pair.Key.TrimStart(Path.DirectorySeparatorChar)), files);
                 }
             }
-            else if (Directory.Exists(folderPath))
+            else if (Directory.Exists(folderPath) && FolderLocations.Values.Any(root => IsInsideFolder(root, folderPath)))
             {
                 RecurseFiles(string.Empty, folderPath, files);
                 return files.ToArray();
@@ -362,7 +370,7 @@ namespace DevicePeerApplication
             if (File.Exists(filePath))
             { 
             myFileVersionInfo = FileVersionInfo.GetVersionInfo(filePath);
-            version = new Version(myFileVersionInfo.FileVersion);
+            Version.TryParse(myFileVersionInfo.FileVersion, out version);
             }
             if (version != null)
             {
@@ -453,9 +461,9 @@ namespace DevicePeerApplication
 
         public void OpenFile(string filePath, bool create)
         {
-            // pre-check *if* the folderPath is fully qualified and does exist
+            // pre-check *if* the folderPath is fully qualified, does exist and lies in a mapped folder
             string fullPath = GetFullPath(filePath);
-            if (string.IsNullOrWhiteSpace(fullPath) && File.Exists(filePath))
+            if (string.IsNullOrWhiteSpace(fullPath) && File.Exists(filePath) && FolderLocations.Values.Any(root => IsInsideFolder(root, filePath)))
             {
                 //pass the file path as its fully qualified already.
                 fullPath = filePath;
@@ -471,6 +479,7 @@ namespace DevicePeerApplication
 
             FileMode mode = create ? FileMode.Create : FileMode.Open;
             FileAccess access = create ? FileAccess.ReadWrite : FileAccess.Read;
+            CloseFile();
             _currentStream = new FileStream(fullPath, mode, access);
         }
 
@@ -600,7 +609,7 @@ namespace DevicePeerApplication
 
         public void ConnectionRequest(DeviceStatus status, Guid deviceId, bool connect)
         {
-            if (deviceId == Id)
+            if (deviceId == Id && connect)
             {
                 _peerChannel.ConnectionResponse(GetStatus(), status.InstanceId, true);
             }

@@ -286,11 +286,11 @@ namespace DevicePeerApplication
                     {
                         hostInfo.Add(e.Hosts[0]);
                     }
-                }
-                else if (hostInfo == null && e.ChangeType == HostChangeType.hostAdded)
-                {
-                    hostInfo = new HostInfo(e.Hosts);
-                    hostsCombo.Items.Add(hostInfo);
+                    else if (e.ChangeType == HostChangeType.hostAdded)
+                    {
+                        hostInfo = new HostInfo(e.Hosts);
+                        hostsCombo.Items.Add(hostInfo);
+                    }
                 }
                 else if (hostInfo != null && e.ChangeType == HostChangeType.hostRemoved)
                 {
@@ -424,6 +424,7 @@ namespace DevicePeerApplication
                 catch (Exception exception)
                 {
                     string msg = exception.Message.ToString();
+                    MessageBox.Show(this, msg, Resources.ErrorCaption);
                 }
             }
 

@@ -68,6 +68,16 @@ namespace DevicePeerApplication.Tests
             Assert.Equal(Path.Combine(_root, "share", "a.job"), _device.GetFullPath(Path.DirectorySeparatorChar + "share/a.job"));
             Assert.Null(_device.GetFullPath("Share/../../secret.txt"));
             Assert.Null(_device.GetFullPath("Other/a.job"));
+
+            // A fully qualified path is served only inside a mapped folder.
+            IDeviceClient client = _device;
+            string outside = _root.TrimEnd(Path.DirectorySeparatorChar) + ".txt";
+            File.WriteAllText(outside, "secret");
+            Assert.ThrowsAny<ArgumentException>(() => client.OpenFile(outside, false));
+            Assert.Empty(client.GetFileList(Path.GetDirectoryName(outside)));
+            client.OpenFile(Path.Combine(_root, "Share", "Jobs", "a.job"), false);
+            client.CloseFile();
+            Assert.Single(client.GetFileList(Path.Combine(_root, "Share", "Jobs")));
         }
 
         [Fact]

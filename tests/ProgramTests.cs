@@ -271,6 +271,7 @@ namespace DevicePeerApplication.Tests
             WriteConfig("Tablet 8");
             var names = new[] { "connectButton", "addHostButton", "deleteHostButton", "hostsCombo", "portBox", "disconnectButton" };
             bool[] enabled = null;
+            bool errorShown = false;
             RunProgram(form =>
             {
                 foreach (string name in names)
@@ -278,9 +279,13 @@ namespace DevicePeerApplication.Tests
                 var device = (Device)typeof(DeviceForm).GetField("_device", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
                 device.ConnectionResponse(new DeviceStatus { PeerName = "office", DeviceType = PeerDeviceType.Host }, device.Id, false);
                 enabled = names.Select(name => Find<Control>(form, name).Enabled).ToArray();
+                // Connect is enabled while the prompt is selected; its failure is shown.
+                WhenShown<Form>(box => box.Text == Resources.ErrorCaption, box => { errorShown = true; box.Close(); });
+                Find<Button>(form, "connectButton").PerformClick();
             });
 
             Assert.Equal(new[] { true, true, true, true, true, false }, enabled);
+            Assert.True(errorShown);
         }
 
         [Fact]
