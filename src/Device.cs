@@ -78,15 +78,15 @@ namespace DevicePeerApplication
         /// </summary>
         internal string getIPAddress(string hostName)
         {
-            IPAddress[] ipaddress = Dns.GetHostAddresses(hostName);
+            IPAddress[] addresses = Dns.GetHostAddresses(hostName);
             String IpAddress=null;
-            for (int i = 0; i < ipaddress.Length; i++)
+            for (int i = 0; i < addresses.Length; i++)
             {
                
                
-                if (ipaddress[i].AddressFamily == AddressFamily.InterNetwork)
+                if (addresses[i].AddressFamily == AddressFamily.InterNetwork)
                 {
-                    IpAddress = ipaddress[i].ToString();
+                    IpAddress = addresses[i].ToString();
 
                     break;
                 }
@@ -177,8 +177,8 @@ namespace DevicePeerApplication
                     ((IClientChannel)_peerChannel).Abort();
                 }
 
-                var channelNew = new ChannelFactory<IDevicePeer>(tcpBinding, "net.tcp://" + statuses[0].PeerName + ":" + _port + "/MyTCPConnection");
-                _peerChannel = channelNew.CreateChannel();
+                var channelFactory = new ChannelFactory<IDevicePeer>(tcpBinding, "net.tcp://" + statuses[0].PeerName + ":" + _port + "/MyTCPConnection");
+                _peerChannel = channelFactory.CreateChannel();
                 ((IClientChannel)_peerChannel).Open();
                 _state = DeviceState.Idle;
                 DeviceStatus status = GetStatus();
@@ -192,7 +192,7 @@ namespace DevicePeerApplication
             catch (Exception ex)
             {
                 ex.Message.ToString();
-                MessageBox.Show(ex.Message.ToString(), Resources.ErrorCaption);
+                MessageBox.Show(ex.Message, Resources.ErrorCaption);
             }
             finally
             {
@@ -401,8 +401,7 @@ namespace DevicePeerApplication
             }
             catch (Exception ex)
             {
-                string message = Resources.CeDeviceConfigReadError;
-                message = string.Format(message, ex.Message);
+                string message = string.Format(Resources.CeDeviceConfigReadError, ex.Message);
                 MessageBox.Show(message);
             }
             finally
@@ -430,8 +429,7 @@ namespace DevicePeerApplication
             }
             catch (IOException ex)
             {
-                string message = Resources.CeDeviceConfigWriteError;
-                message = string.Format(message, ex.Message);
+                string message = string.Format(Resources.CeDeviceConfigWriteError, ex.Message);
                 MessageBox.Show(message);
             }
             finally
@@ -572,7 +570,6 @@ namespace DevicePeerApplication
             {
                 IPHostEntry resolvedHost = Dns.GetHostEntry(deviceName);
                     DeviceStatus newStatus = new DeviceStatus();
-                    newStatus = new DeviceStatus();
                     newStatus.InstanceId = Guid.NewGuid();
                     newStatus.PeerName = deviceName;
                     newStatus.DeviceType = PeerDeviceType.Host;
