@@ -11,7 +11,7 @@ namespace DevicePeerApplication
   class HostInfo : List<DeviceStatus>
   {
     #region Private Member Variables
-    private string _tempPeerName = string.Empty;
+    private string _lastKnownPeerName = string.Empty;
     #endregion
 
     #region Constructors
@@ -23,7 +23,7 @@ namespace DevicePeerApplication
     public HostInfo(string hostPeerName)
       : this()
     {
-      _tempPeerName = hostPeerName;
+      _lastKnownPeerName = hostPeerName;
     }
 
     /// <summary>
@@ -48,15 +48,14 @@ namespace DevicePeerApplication
         if (Count > 0)
           return this[0].PeerName;
         else
-          return _tempPeerName;
+          return _lastKnownPeerName;
       }
     }
 
     public DeviceStatus FindId(Guid instanceId)
     {
       // Returns null when no entry has the id.
-      DeviceStatus e = Find(stat => stat.InstanceId == instanceId);
-      return e;
+      return Find(stat => stat.InstanceId == instanceId);
     }
     #endregion
 
@@ -73,7 +72,7 @@ namespace DevicePeerApplication
         // Removing the last entry saves its peer name so PeerName still answers once the list is
         // empty.
         if (this.Count == 0)
-          _tempPeerName = host.PeerName;
+          _lastKnownPeerName = host.PeerName;
       }
     }
 
