@@ -142,7 +142,7 @@ namespace DevicePeerApplication
             // The port is stored per host, e.g. host "office1" uses key "PortNumber:office1", and
             // falls back to "8000".
             string key = string.Format("PortNumber:{0}", hostsCombo.Text.Trim());
-            portBox.Text = Trimble.DiskIO.OptionsManager.GetString(key.ToString(), "8000");
+            portBox.Text = Trimble.DiskIO.OptionsManager.GetString(key, "8000");
             }  finally  
             {
                InternalChangingPortnumber = false;   
@@ -205,7 +205,7 @@ namespace DevicePeerApplication
             try
             {
                 var kvp = _device.FolderLocations.ElementAt(0);
-                var file = kvp.Value + _device.FolderLocations.ElementAt(0).Key + "\\RegFile.txt";
+                var file = kvp.Value + kvp.Key + "\\RegFile.txt";
 
                 if (File.Exists(file))
                 {
@@ -423,8 +423,7 @@ namespace DevicePeerApplication
                 }
                 catch (Exception exception)
                 {
-                    string msg = exception.Message.ToString();
-                    MessageBox.Show(this, msg, Resources.ErrorCaption);
+                    MessageBox.Show(this, exception.Message, Resources.ErrorCaption);
                 }
             }
 
@@ -444,7 +443,7 @@ namespace DevicePeerApplication
                 {
                     InternalChangingPortnumber = true;
                     string key = string.Format("PortNumber:{0}", hostsCombo.Text.Trim());
-                    portBox.Text = Trimble.DiskIO.OptionsManager.GetString(key.ToString(), "8000");
+                    portBox.Text = Trimble.DiskIO.OptionsManager.GetString(key, "8000");
                 }
                 finally
                 {
@@ -497,9 +496,8 @@ namespace DevicePeerApplication
                  progressBar.Visible = false;
                  cancelButton.Visible = false;
              }
-            catch (Exception exception)
+            catch (Exception)
             {
-                string msg = exception.Message.ToString();
             }
         }
 
@@ -528,7 +526,7 @@ namespace DevicePeerApplication
                 if (!string.IsNullOrEmpty(hostName))
                 {
                     string key = string.Format("PortNumber:{0}", hostName);
-                    OptionsManager.SetValue(key.ToString(), portBox.Text);
+                    OptionsManager.SetValue(key, portBox.Text);
                 }
 
                 hostsCombo.Text = nameForm.HostName;
@@ -563,7 +561,7 @@ namespace DevicePeerApplication
             if (!string.IsNullOrEmpty(portBox.Text) && hostsCombo.SelectedIndex > 0)
             {
                 string key = string.Format("PortNumber:{0}", hostsCombo.Text.Trim());
-                OptionsManager.SetValue(key.ToString(), portBox.Text);
+                OptionsManager.SetValue(key, portBox.Text);
  
                 connectButton.Enabled = true;
             }
