@@ -9,6 +9,8 @@ using Trimble.DiskIO;
 using Trimble.Vce.DeviceIo;
 using Trimble.Vce.DeviceIo.PeerWcfComm;
 using Xunit;
+using Xunit.Abstractions;
+using Xunit.Sdk;
 
 namespace DevicePeerApplication.Tests
 {
@@ -16,6 +18,7 @@ namespace DevicePeerApplication.Tests
     /// Runs the program from its entry point under a display, each test in a data folder of its
     /// own, and drives its windows as a user would.
     /// </summary>
+    [TestCaseOrderer("DevicePeerApplication.Tests.FirstRunGoesFirst", "DevicePeerApplication.Tests")]
     public class ProgramTests
     {
         private readonly string _shared;
@@ -304,6 +307,19 @@ namespace DevicePeerApplication.Tests
             Assert.Equal("8001", OptionsManager.GetString("PortNumber:office", "8000"));
             Assert.Equal("8000", OptionsManager.GetString("PortNumber:other", "8000"));
             Assert.Null(OptionsManager.GetString("PreviousHost", null));
+        }
+    }
+
+    /// <summary>
+    /// Under Mono, the quit message that Application.Exit posts while the window loads goes to the
+    /// first thread that used the display, and each run here has a thread of its own. So the test
+    /// whose program ends that way (Cancel on the first run) goes first.
+    /// </summary>
+    public class FirstRunGoesFirst : ITestCaseOrderer
+    {
+        public IEnumerable<TTestCase> OrderTestCases<TTestCase>(IEnumerable<TTestCase> testCases) where TTestCase : ITestCase
+        {
+            return testCases.OrderBy(testCase => testCase.TestMethod.Method.Name != "FirstRunAsksForTheApplicationsAndCancelExits");
         }
     }
 }
