@@ -319,7 +319,7 @@ namespace DevicePeerApplication.Tests
     {
         public IEnumerable<TTestCase> OrderTestCases<TTestCase>(IEnumerable<TTestCase> testCases) where TTestCase : ITestCase
         {
-            return testCases.OrderBy(testCase => testCase.TestMethod.Method.Name != "FirstRunAsksForTheApplicationsAndCancelExits");
+            return testCases.OrderBy(testCase => testCase.TestMethod.Method.Name != nameof(ProgramTests.FirstRunAsksForTheApplicationsAndCancelExits));
         }
     }
 }
